@@ -1,0 +1,6 @@
+// Sound categories the AudioController picks clips from
+public enum SoundCategory
+{
+    CLICK,
+    SCORE
+}

@@ -1,0 +1,6 @@
+// The component of a virtual joystick that an InputInterpreter reads
+public enum VirtualJoystickAxis
+{
+    X,
+    Y
+}
