@@ -109,11 +109,6 @@ namespace UnityEngine
     {
         static System.Random generator = new System.Random();
 
-        public static void InitState(int seed)
-        {
-            generator = new System.Random(seed);
-        }
-
         // The upper bound is excluded
         public static int Range(int min, int max) => generator.Next(min, max);
     }
