@@ -271,15 +271,14 @@ public class GameController : MonoBehaviour
     }
 
     /// <summary>
-    /// Settings and Controls buttons are left non-interactable here, while Instructions and Credits
-    /// are re-enabled.
+    /// Every help button is re-enabled here.
     /// </summary>
     void CloseAllHelpPanels()
     {
         Refs.obj.HelpInstructionsButton.interactable = true;
         Refs.obj.HelpCreditsButton.interactable = true;
-        Refs.obj.HelpSettingsButton.interactable = false;
-        Refs.obj.HelpControlsButton.interactable = false;
+        Refs.obj.HelpSettingsButton.interactable = true;
+        Refs.obj.HelpControlsButton.interactable = true;
 
         Refs.obj.HelpInstructionsPanel.SetActive(false);
         Refs.obj.HelpCreditsPanel.SetActive(false);

@@ -271,7 +271,7 @@ public class InputInterpreter
     //Check axis that are being simulated as buttons
     public string GetAxisDown()
     {
-        // Only the generic and Win axis-button lists are checked.
+        // Only the generic and Mac axis-button lists are checked, as with keys.
         foreach (AxisInterpreter axis in ButtonAxis)
         {
             if (axis.IsDown())
@@ -279,7 +279,7 @@ public class InputInterpreter
                 return axis.AxisName;
             }
         }
-        foreach (AxisInterpreter axis in ButtonAxisWin)
+        foreach (AxisInterpreter axis in ButtonAxisMac)
         {
             if (axis.IsDown())
             {

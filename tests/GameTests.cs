@@ -212,8 +212,7 @@ public class GameTests
             for (int j = 0; j < 4; j++)
             {
                 Assert.Equal(i == j, panels[j].activeSelf);
-                // Settings and Controls are left not interactable when closed
-                Assert.Equal(i != j && j < 2, buttons[j].interactable);
+                Assert.Equal(i != j, buttons[j].interactable);
             }
         }
         string log = Play.Output(() => Play.Button("INPUT_OpenHelpPanel", "ABOUT"));

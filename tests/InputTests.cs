@@ -9,12 +9,12 @@ public class InputTests
 {
     // An interpreter of mapping "Jump" that the InputController runs; its listeners write to heard
     static InputInterpreter Interpreter(bool inUse, List<string> heard, List<KeyCode> keys = null, List<KeyCode> macKeys = null,
-        List<AxisInterpreter> axisButtons = null, List<AxisData> axes = null, List<AxisData> macAxes = null,
+        List<AxisInterpreter> axisButtons = null, List<AxisInterpreter> macAxisButtons = null, List<AxisData> axes = null, List<AxisData> macAxes = null,
         List<VirtualJoystick> joysticks = null, List<VirtualButton> buttons = null, List<ControlIndicator> indicators = null)
     {
         InputController.MappingNames["Jump"] = new InputController.Mapping { MappingName = "Jump mapping", ButtonName = "JumpButton", MappingInUse = inUse };
         InputInterpreter interpreter = new InputInterpreter("Jump", keys ?? new(), new(), macKeys ?? new(), new(),
-            axisButtons ?? new(), new(), new(), new(), axes ?? new(), new(), macAxes ?? new(), new(),
+            axisButtons ?? new(), new(), macAxisButtons ?? new(), new(), axes ?? new(), new(), macAxes ?? new(), new(),
             joysticks ?? new(), VirtualJoystickAxis.Y, buttons ?? new(),
             new List<Action<string>> { button => heard.Add(button) },
             new List<Action<string, float>> { (axis, value) => heard.Add(axis + " " + value.ToString(CultureInfo.InvariantCulture)) },
@@ -61,7 +61,7 @@ public class InputTests
         Input.axes.Clear();
         List<string> heard = new List<string>();
         Interpreter(true, heard, keys: [KeyCode.Space], macKeys: [KeyCode.D], axisButtons: [new AxisInterpreter("Trigger", true, 0.5f)],
-            axes: [new AxisData { AxisName = "Vertical" }]);
+            macAxisButtons: [new AxisInterpreter("MacTrigger", false, -0.5f)], axes: [new AxisData { AxisName = "Vertical" }]);
         Input.Press(KeyCode.D);
         Input.axes["Trigger"] = 0.5f;
         Input.axes["Vertical"] = 0.00005f;
@@ -70,7 +70,11 @@ public class InputTests
         Play.Frames(1);
         Input.axes["Trigger"] = 1;
         Play.Frames(1);
-        Assert.Equal(new[] { "D", "Trigger" }, heard);
+        Input.axes["Trigger"] = 0;
+        Play.Frames(1);
+        Input.axes["MacTrigger"] = -1;
+        Play.Frames(1);
+        Assert.Equal(new[] { "D", "Trigger", "MacTrigger" }, heard);
 
         List<string> unused = new List<string>();
         ControlIndicator indicator = new GameObject("Indicator").AddComponent<ControlIndicator>();
