@@ -73,9 +73,9 @@ public class Car : MonoBehaviour{
                     // for the node it would take; it retries every frame until that car moves on.
                     if (NextNode.stop)
                     {
-                        foreach (Car carr in GameController.obj.Cars)
+                        foreach (Car car in GameController.obj.Cars)
                         {
-                            if (carr.NextNode == NextNode.ActionNext)
+                            if (car.NextNode == NextNode.ActionNext)
                             {
                                 return;
                             }
@@ -98,7 +98,6 @@ public class Car : MonoBehaviour{
                     {
                         //Adjust the color so it lightness has color - 0.15f if its color > 0.5f (and vice)
                         // So its color gets to the mid point of the color line
-                        Color tempColor = this.clr;
                         if (this.clr.r > 0.5f)
                         {
                             this.clr.r = Mathf.Max(0.5f, this.clr.r - 0.15f);
@@ -136,9 +135,9 @@ public class Car : MonoBehaviour{
                 {
                     if (NextNode.stop)
                     {
-                        foreach (Car carr in GameController.obj.Cars)
+                        foreach (Car car in GameController.obj.Cars)
                         {
-                            if (carr.NextNode == NextNode.Next)
+                            if (car.NextNode == NextNode.Next)
                             {
                                 return;
                             }
@@ -155,7 +154,6 @@ public class Car : MonoBehaviour{
                     {
                       
                         //Adjust the color lightness
-                        Color tempColor = this.clr;
                         if (this.clr.r > 0.5f)
                         {
                             this.clr.r = Mathf.Max(0.5f, this.clr.r - 0.15f);
@@ -209,9 +207,9 @@ public class Car : MonoBehaviour{
                 {
                     if (NextNode.stop)
                     {
-                        foreach (Car carr in GameController.obj.Cars)
+                        foreach (Car car in GameController.obj.Cars)
                         {
-                            if (carr.NextNode == NextNode.Next)
+                            if (car.NextNode == NextNode.Next)
                             {
                                 return;
                             }
@@ -228,7 +226,6 @@ public class Car : MonoBehaviour{
                     {
                         
                         //Adjust color lightness
-                        Color tempColor = this.clr;
                         if (this.clr.r > 0.5f)
                         {
                             this.clr.r = Mathf.Max(0.5f, this.clr.r - 0.15f);
