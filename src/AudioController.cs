@@ -18,7 +18,7 @@ public class AudioController : MonoBehaviour {
     public int AudioSourcesNumber = 16;
     
     [Header("Available sounds")]
-    public AudioController.Sound[] AvailableSounds;
+    public Sound[] AvailableSounds;
     //Container to hold Source Objects
     public Transform AudioSourceContainer;
     //Sources created 
@@ -39,7 +39,7 @@ public class AudioController : MonoBehaviour {
     void Start () {
         Sounds = new Dictionary<SoundCategory, List<AudioClip>>();
         //Save sounds in dictionary
-        foreach (AudioController.Sound sound in AvailableSounds)
+        foreach (Sound sound in AvailableSounds)
         {
             // Several clips may share a category; PlaySound picks among them at random.
             if (Sounds.ContainsKey(sound.Category))
