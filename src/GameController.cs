@@ -147,9 +147,9 @@ public class GameController : MonoBehaviour
         // Return if not playing
         if (GameState != GameStates.PLAYING) return;
 
-        // Checked every playing frame; after GameOver the state check above stops further spawning
-        // and Speed growth.
-        if (Errors >= 10) GameOver();
+        // Checked every playing frame; from the frame the game ends, neither Speed nor spawning
+        // advances.
+        if (Errors >= 10) { GameOver(); return; }
 
         // Speed grows by 1 every 20 seconds of unpaused play; pausing sets timeScale to 0, so
         // deltaTime is 0 and neither Speed nor the spawn timer advances.

@@ -148,11 +148,13 @@ public class GameTests
         GameController game = Play.Load();
         Play.Button("INPUT_CloseInstructions");
         game.Errors = 10;
+        game.spawnTimer = 1000;
+        float speed = game.Speed;
         Play.Frames(1);
         Assert.Equal(GameStates.GAME_OVER, game.GameState);
         Assert.Equal("Game Over", Refs.obj.GameOverHeader.text);
         Assert.True(Refs.obj.GameOverScreen.activeSelf);
-        game.spawnTimer = 1000;
+        Assert.Equal(speed, game.Speed);
         Play.Frames(10);
         Assert.Empty(CarsInScene());
 
