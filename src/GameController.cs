@@ -127,8 +127,8 @@ public class GameController : MonoBehaviour
     // Update
     void Update()
     {
-        // Screenshot
-        if(LastScreenshotCapturedIndex < ScreenshotResolutions.Count)
+        // Screenshot, one a frame at the size set by the previous frame's resize
+        if(LastScreenshotCapturedIndex < LastScreenResizeIndex)
         {
             int w = Screen.width, h = Screen.height;
             // The file name comes from the current screen size, so two captures at the same size

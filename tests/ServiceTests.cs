@@ -24,14 +24,13 @@ public class ServiceTests
         string folder = Directory.CreateTempSubdirectory().FullName;
         Directory.SetCurrentDirectory(folder);
         GameController game = Play.Load();
-        Screen.SetResolution(1024, 768, false);
         game.ScreenshotResolutions.AddRange(new[] { new Vector2(640, 480), new Vector2(320, 240) });
-        Play.Frames(1);
-        Assert.Equal(new[] { Path.Combine(folder, "screenshot_1024x768.png") }, Directory.GetFiles(folder));
+        Play.Frames(2);
+        Assert.Equal(new[] { Path.Combine(folder, "screenshot_640x480.png") }, Directory.GetFiles(folder));
+        Assert.Equal((320, 240), (Screen.width, Screen.height));
         Play.Frames(2);
         Assert.Equal(2, Directory.GetFiles(folder).Length);
-        Assert.True(File.Exists("screenshot_640x480.png"));
-        Assert.Equal((320, 240), (Screen.width, Screen.height));
+        Assert.True(File.Exists("screenshot_320x240.png"));
     }
 
     [Fact]
